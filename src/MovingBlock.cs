@@ -146,15 +146,15 @@ public class MovingBlock : MonoBehaviour
 		// Direction 1 and 2 are automatcally in effect when the block is at the lowest/highest possible position, so it is skipped in that case
 	
 		if (direction == 0){
-			// At the top there is no move up, so a paused elevator stays paused.
+			// At the top there is no move up, so pause goes straight to down.
 			if (transform.position.y != 8f){
 				direction = 1;
 				spriteRenderer.sprite = UpSprite;
 			}
 			else
 			{
-				direction = 0;
-				spriteRenderer.sprite = PauseSprite;
+				direction = 2;
+				spriteRenderer.sprite = DownSprite;
 			}
 		}
 		else if (direction == 1){

@@ -61,7 +61,7 @@ namespace UnityEngine
             return (T)components.Find(c => c is T);
         }
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }

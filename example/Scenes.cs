@@ -223,7 +223,7 @@ public static class Scenes
 
     static GameObject[] BlockPrefabs()
     {
-        GameObject zap = Prefab("Zap"), poof = Prefab("Poof");
+        GameObject zap = Effect("Zap"), poof = Effect("Poof");
         GameObject[] prefabs = new GameObject[21];
         for (int i = 0; i < 21; i++)
         {
@@ -245,7 +245,7 @@ public static class Scenes
         return prefabs;
     }
 
-    static GameObject Prefab(string effect)
+    static GameObject Effect(string effect)
     {
         GameObject go = Make(effect);
         Renderer(go, effect);

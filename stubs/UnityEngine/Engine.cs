@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -325,9 +326,9 @@ namespace UnityEngine
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = Clone(original, null, map);
-            foreach (Object copy in map.Values)
+            foreach (Component copy in map.Values.OfType<Component>())
             {
-                for (Type t = copy.GetType(); copy is Component && t != typeof(Object); t = t.BaseType)
+                for (Type t = copy.GetType(); t != typeof(Object); t = t.BaseType)
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {

@@ -27,6 +27,9 @@ public class AcidBlock : MonoBehaviour
             // since Destroy only takes effect at the end of the frame.
             collider.gameObject.SetActive(false);
             Destroy(collider.gameObject);
+            // The taken block never reports its landing, so the count is compared again with the
+            // new total, or the settle pass would never end.
+            checkBlocks.GravityCheckedBlocks = checkBlocks.GravityCheckedBlocks;
         }
     }
 }

@@ -197,9 +197,11 @@ public class JobTests
     [Fact]
     public void AcidDestroysABlockAndTheCountFollows()
     {
-        string output = new Game("9 9 0 0\n103 .\n. A\n").Play("key", Game.Drag(0, 1, 100), "show Block", "show Score");
+        string output = new Game("9 9 0 0\n103 . . . .\n. A 101 . 101\n").Play("key", Game.Drag(0, 1, 100), "show Block",
+            Game.Drag(4, 0, -100), "show Score");
         Assert.DoesNotContain("Block 103", output);
-        Assert.Contains("Score Text (4.00, 4.65) \"TURNS: 1        TRIES: 1\"", output);
+        Assert.Equal(2, Count(output, "sound: Movement"));
+        Assert.Contains("Score Text (4.00, 4.65) \"TURNS: 2        TRIES: 1\"", output);
     }
 
     [Fact]

@@ -307,16 +307,18 @@ public class UIManager : MonoBehaviour {
 			for(int y = 0; y < 9; ++y)
 			{
 				// Prefab index is type - 100 plus 7 per weight unit, e.g. type 103 with weight 2
-				// gives 3 + 14 = 17; results of 0 or less spawn nothing.
+				// gives 3 + 14 = 17; an empty cell gives -100 and spawns nothing.
 				int blockImageType = lastTurnsImage[x, y] - 100;
 				int blockImageWeight = lastTurnsWeightImage[x, y];
+				thisTurnsImage[x, y] = lastTurnsImage[x, y];
+				thisTurnsWeightImage[x, y] = lastTurnsWeightImage[x, y];
 
 				if(blockImageWeight > 0)
 				{
 					blockImageType = blockImageType + (blockImageWeight * 7);
 				}
 				
-				if(blockImageType > 0)
+				if(blockImageType >= 0)
 				{
 					Instantiate(BlockPrefabs[blockImageType], new Vector3 (x, y, 0), Quaternion.identity);
 					blocks = blocks + 1;

@@ -258,14 +258,17 @@ public class JobTests
     [Fact]
     public void UndoPutsBackTheBoardOfTheTurnBefore()
     {
-        Game game = new Game("9 9 1 0\n101 . 102 . . .\n");
+        Game game = new Game("9 9 1 0\n100 . 102 . . .\n");
         string output = game.Play("key", Game.Drag(2, 0, 100), "show Undo", Game.Drag(3, 0, 100), "show Undo",
-            "press Undo", "show Block");
+            "press Undo", "show Block", Game.Drag(3, 0, -100), "press Undo", "show Block");
         Assert.Contains("Undo (-1.04, 6.84) sprite Undo button off", output);
         Assert.Contains("Undo (-1.04, 6.84) sprite Undo button on", output);
-        Assert.Contains("Block 102 (3.00, 0.00)", output);
-        Assert.Contains("Block 101 (0.00, 0.00)", output);
-        Assert.Equal(2, Count(output, "\nBlock "));
+        foreach (string shown in output.Split("sound: Movement").Skip(2))
+        {
+            Assert.Contains("Block 102 (3.00, 0.00)", shown);
+            Assert.Contains("Block 100 (0.00, 0.00)", shown);
+            Assert.Equal(2, Count(shown, "\nBlock "));
+        }
     }
 
     [Fact]

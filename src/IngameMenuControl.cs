@@ -81,6 +81,7 @@ public class IngameMenuControl : MonoBehaviour
 			playerStats.SoundOff = true;
 			SoundButtonImage.sprite = SoundOffButton;
 		}
+		playerStats.SaveGame();
 	}
 	
 	public void LoadLevelSelect ()

@@ -194,6 +194,7 @@ public class LevelMenuManager : MonoBehaviour
 		else{																	// Shows the German flag after the language was changed to German
 			languageButtonImage.sprite = GermanFlag;
 		}
+		ChangeWorldPanel(0);													// A move of 0 rewrites the world header in the new language
 	}
 	
 	public void LoadLevel (int levelNumber)

@@ -31,13 +31,13 @@ public class JobTests
     public void ProgressSurvivesARestart()
     {
         Game game = new Game(Pair);
-        game.Play("key", "press Pause", "press Sound", "press Resume", "press Retry", Game.Drag(2, 0, -100),
-            "press Level Select", "press Forward", "press Language");
-        string output = game.Play("key", "show", "press Back", "press Level 1", Game.Drag(2, 0, -100), "show Score");
+        game.Play("key", "press Retry", Game.Drag(2, 0, -100), "press Level Select", "press Forward", "press Language");
+        string output = game.Play("key", "show", "press Back", "press Level 1", "press Pause", "press Sound");
         Assert.Contains("World Text (0.00, 400.00) \"Welt 2\"", output);
         Assert.Contains("Language (500.00, 400.00) sprite German Flag button on", output);
         Assert.Contains("Stars Text (-400.00, 400.00) \"3\"", output);
         Assert.Equal(3, Count(output, "sprite Star Full"));
+        output = game.Play("key", "press Level 1", Game.Drag(2, 0, -100), "show Score");
         Assert.Contains("\"ZÜGE: 1     VERSUCHE: 2\"", output);
         Assert.DoesNotContain("sound:", output);
     }
@@ -46,7 +46,7 @@ public class JobTests
     public void LanguageButtonSwitchesTheFlagAndEveryText()
     {
         Game game = new Game(Pair, Lose).Returning();
-        string output = game.Play("key", "press Language", "show Language", "press Forward", "press Back", "show World Text",
+        string output = game.Play("key", "press Language", "show Language", "show World Text",
             "press Level 1", "show", Game.Drag(2, 0, -100), "show Level Complete", "show Score",
             "press Level Select", "press Level 2", Game.Drag(2, 0, -100), "show Level Failed", "press Level Select",
             "press Language", "show Language");

@@ -190,6 +190,7 @@ public class CheckBlocks : MonoBehaviour
                     // the count in step.
                     bloque.GetComponent<BlockControl>().GoPosition += Vector3.down 
                         * blockSpaces;
+                    bloque.GetComponent<BlockControl>().OnElevator = false;
                 }
                 else
                 {

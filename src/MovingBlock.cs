@@ -183,9 +183,9 @@ public class MovingBlock : MonoBehaviour
 		// otherwise the direction changes to DOWN
 		
 		if (direction == 2){
-			// Moves down only if the cell below holds nothing on the block layer.
+			// Moves down only above the bottom row and if the cell below holds nothing on the block layer.
 			Vector3 checkSpot = new Vector3 (transform.position.x, transform.position.y - 1, -5f);
-			if (!Physics.Raycast(checkSpot, Vector3.forward, 5f, Blocks)){
+			if (transform.position.y > 0 && !Physics.Raycast(checkSpot, Vector3.forward, 5f, Blocks)){
 				// Walks up the stack and moves each Block down, stopping at the first empty cell
 				// or non-Block hit.
 				for (int i=(int)(transform.position.y + 1f); i< levelManager.GridHeight; i++){
@@ -213,9 +213,6 @@ public class MovingBlock : MonoBehaviour
 			else{
 				direction = 1;
 				spriteRenderer.sprite = UpSprite;
-				// Recurses once with the new direction; if up is also blocked, down and up call
-				// each other with no end.
-				CallMovement ();
 			}
 		}
 		else if (direction == 1){

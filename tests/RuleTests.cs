@@ -104,4 +104,29 @@ public class RuleTests
         Assert.Contains("Elevator (1.00, 8.00) sprite Elevator Down", output);
         Assert.Contains("Elevator (1.00, 7.00) sprite Elevator Down", output);
     }
+
+    [Fact]
+    public void AnElevatorWithNoWayDownStaysOnTheBoardAndTheGameGoesOn()
+    {
+        Game game = new Game("9 9 1 0\n. . . D1 . . . . .\n. D1 . E . . . . .\n. E . 103 . 102 . . 102\n");
+        string output = game.Play("key", Game.Drag(8, 0, -100), Game.Drag(7, 0, 100), Game.Drag(8, 0, -100),
+            "show Elevator", "show Turn Counter");
+        Assert.Contains("Elevator (1.00, 0.00)", output);
+        Assert.Contains("Elevator (3.00, 1.00)", output);
+        Assert.Contains("Turn Counter (8.46, 7.64) \"3\"", output);
+    }
+
+    [Fact]
+    public void BlocksClearedOffARidingStackFallAndTheNextTurnGoesOn()
+    {
+        string layout = "9 9 1 0\n" + string.Concat(Enumerable.Repeat(". . . . . . .\n", 5))
+            + ". 104 . . . . .\n. 102 103 . . . .\n. 103 106 . 105 . .\n. E 105 . 104 . 101\n";
+        string output = new Game(layout).Play("key", Game.Drag(6, 0, -100), Game.Drag(4, 1, -100), "show Block 105",
+            "show Elevator", Game.Drag(5, 0, 100), "show Block");
+        Assert.Equal(4, JobTests.Count(output, "sound: Zap"));
+        Assert.DoesNotContain("Block 105", output);
+        Assert.Contains("Elevator (1.00, 2.00)", output);
+        Assert.Contains("Block 106 (2.00, 0.00)", output);
+        Assert.DoesNotContain(", -", output);
+    }
 }

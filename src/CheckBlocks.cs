@@ -275,6 +275,10 @@ public class CheckBlocks : MonoBehaviour
         }
         else
         {
+            // The counter is reset so the next move starts its gravity pass from zero; before the
+            // new turn, so a pass that the new turn starts keeps its reports.
+            GravityCheckedBlocks = 0;
+
             if (!external)
             {
                 // external = true skips NewTurnEvent, so buttons and doors are not rechecked by
@@ -285,8 +289,6 @@ public class CheckBlocks : MonoBehaviour
             if(CheckAlive())
             {
                 playerInput.PlayerTurn = true;
-                // The counter is reset so the next move starts its gravity pass from zero.
-                GravityCheckedBlocks = 0;
             }
         }
     }

@@ -56,12 +56,12 @@ public class GravityTicker : MonoBehaviour
 		}
 		else
 		{
-			// Start also runs this, so the first call already takes one off, leaving
-			// TurnsBetweenChange minus 1 before any turn.
-			turnsRemaining--;
+			// Start also runs this, so the first call already leaves TurnsBetweenChange minus 1
+			// before any turn; a turn that raises more than one new-turn event counts once.
+			turnsRemaining = TurnsBetweenChange - turnDifference - 1;
 		}
 		// The sprite index is offset by one, so CounterSprites needs at least TurnsBetweenChange
-		// plus 2 entries; turnsRemaining of -1 would pick slot 0.
+		// plus 2 entries; slot 0 is shown on the last turn before a change.
 		counterRenderer.sprite = CounterSprites[turnsRemaining + 1];
 	}
 }

@@ -129,4 +129,26 @@ public class RuleTests
         Assert.Contains("Block 106 (2.00, 0.00)", output);
         Assert.DoesNotContain(", -", output);
     }
+
+    [Fact]
+    public void TheGravityTickerCountsOneAMoveWhenBlocksLandOnButtons()
+    {
+        Game game = new Game("9 9 1 3\n. 101 . 103 .\n. 102 . 104 .\nB1 105 . 106 B1\n");
+        string output = game.Play("key", "show Gravity", Game.Drag(1, 2, -100), "show Gravity", Game.Drag(3, 2, 100), "show Gravity");
+        string[] shows = output.Split("sound: Movement");
+        Assert.Contains("Gravity Counter (6.00, 2.00) sprite Gravity 2", shows[0]);
+        Assert.Contains("Gravity Counter (6.00, 2.00) sprite Gravity 1", shows[1]);
+        Assert.Contains("Gravity Counter (6.00, 2.00) sprite Gravity 0", shows[2]);
+    }
+
+    [Fact]
+    public void AfterAFlipCrushesABlockTheButtonAndDoorFollowTheFlippedGravity()
+    {
+        Game game = new Game("9 9 1 1\n103 . . . . . . .\n102 . B1 . . . . .\n101/1 . 104 . D1 . 105 .\n");
+        string output = game.Play("key", Game.Drag(6, 0, 100), "show Button Top", "show Door", "show Gravity");
+        Assert.Equal(2, JobTests.Count(output, "sound: Merging"));
+        Assert.Contains("Button Top (2.00, 1.00) sprite Button Down", output);
+        Assert.Contains("Door (4.00, 0.00) sprite Door alpha 0.25", output);
+        Assert.Contains("Gravity Counter (9.00, 2.00) sprite Gravity 0", output);
+    }
 }

@@ -61,7 +61,7 @@ public class GravityTicker : MonoBehaviour
 			turnsRemaining = TurnsBetweenChange - turnDifference - 1;
 		}
 		// The sprite index is offset by one, so CounterSprites needs at least TurnsBetweenChange
-		// plus 2 entries; slot 0 is shown on the last turn before a change.
+		// plus 2 entries; turnsRemaining goes down to 0 before a change, so slot 0 stays unused.
 		counterRenderer.sprite = CounterSprites[turnsRemaining + 1];
 	}
 }

@@ -164,10 +164,10 @@ public class BlockControl : MonoBehaviour
                 RaycastHit hit;
                 if(Physics.Raycast(checkCell, Vector3.forward, out hit, 10, Blocks))
                 {
-                    if(hit.collider.gameObject.tag == "Button")
+                    if(hit.collider.gameObject.tag == "Button" && checkBlocks.GravityCheckedBlocks == 0)
                     {
                         // Landing on a button reruns the gravity pass so blocks settle after the
-                        // button changes doors.
+                        // button changes doors, once this landing has ended the pass.
                         checkBlocks.GravityCheck();
                     }
                 }

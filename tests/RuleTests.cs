@@ -134,7 +134,8 @@ public class RuleTests
     public void TheGravityTickerCountsOneAMoveWhenBlocksLandOnButtons()
     {
         Game game = new Game("9 9 1 3\n. 101 . 103 .\n. 102 . 104 .\nB1 105 . 106 B1\n");
-        string output = game.Play("key", "show Gravity", Game.Drag(1, 2, -100), "show Gravity", Game.Drag(3, 2, 100), "show Gravity");
+        string output = game.Play("key", "show Gravity", Game.Drag(1, 2, -100), "show Gravity", Game.Drag(3, 2, 100),
+            "show Gravity");
         string[] shows = output.Split("sound: Movement");
         Assert.Contains("Gravity Counter (6.00, 2.00) sprite Gravity 2", shows[0]);
         Assert.Contains("Gravity Counter (6.00, 2.00) sprite Gravity 1", shows[1]);
@@ -150,5 +151,16 @@ public class RuleTests
         Assert.Contains("Button Top (2.00, 1.00) sprite Button Down", output);
         Assert.Contains("Door (4.00, 0.00) sprite Door alpha 0.25", output);
         Assert.Contains("Gravity Counter (9.00, 2.00) sprite Gravity 0", output);
+    }
+
+    [Fact]
+    public void ABlockFallingThroughAnOpenedDoorLandsOnTheFloorWhileAnotherLandsOnAButton()
+    {
+        Game game = new Game("9 12 1 0\n. . 104 . 106 .\n. . 103 . D1 .\n. B1 B3 . . 105\n");
+        string output = game.Play("key", Game.Drag(2, 1, -100), "show Block 106", Game.Drag(2, 1, 100), "show Block 104",
+            "show Turn Counter");
+        Assert.Contains("Block 106 (4.00, 0.00)", output);
+        Assert.Contains("Block 104 (3.00, 0.00)", output);
+        Assert.Contains("Turn Counter (8.46, 7.64) \"2\"", output);
     }
 }

@@ -224,6 +224,8 @@ public class PlayerInput : MonoBehaviour {
 					if(ActiveBlock != null)
 					{
 						endPosition = Input.GetTouch (0).position;
+						// A refused move must not leave the block where the preview put it.
+						ActiveBlock.transform.position = originalPosition;
 						
 						// A drag of exactly 50 pixels commits; anything shorter snaps the block
 						// back to its original position.
@@ -271,6 +273,7 @@ public class PlayerInput : MonoBehaviour {
 				if(ActiveBlock != null)
 				{
 					endPosition = Input.mousePosition;
+					ActiveBlock.transform.position = originalPosition;
 					
 					if(endPosition.x - startPosition.x >= 50)
 					{

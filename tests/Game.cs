@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -66,6 +67,26 @@ sealed class Game
     public static string Drag(int x, int y, int pixels, string how = "drag")
     {
         return how + " " + (154 + 100 * x) + " " + (26 + 100 * y) + " " + (154 + 100 * x + pixels) + " " + (26 + 100 * y);
+    }
+
+    /// <summary>Presses on pixel (xs[0], y), moves along x through the other pixels, a frame each, and
+    /// lets go at the last, with the mouse or one finger.</summary>
+    public static void Hand(bool finger, float y, params float[] xs)
+    {
+        for (int i = 0; i <= xs.Length; i++)
+        {
+            Vector3 at = new Vector3(xs[Math.Min(i, xs.Length - 1)], y, 0);
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i < xs.Length ? TouchPhase.Moved : TouchPhase.Ended;
+            if (finger)
+            {
+                Input.Set(at, false, false, new Touch { position = at, phase = phase });
+            }
+            else
+            {
+                Input.Set(at, i < xs.Length);
+            }
+            Engine.Frame();
+        }
     }
 
     public static string Click(int x, int y)

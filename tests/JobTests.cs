@@ -104,6 +104,11 @@ public class JobTests
         Input.Set(new Vector3(254, 26, 0), true);
         Engine.Frame();
         Assert.Equal(new Vector3(1, 0, -1), GameObject.Find("Cursor").transform.position);
+
+        // A preview toward the free side, then a release past 50 pixels toward the blocked one.
+        new Game(Level1).Play("key");
+        Game.Hand(false, 26, 354, 334, 414);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Block"), block => block.transform.position == new Vector3(2, 0, 0));
     }
 
     [Fact]
@@ -113,6 +118,10 @@ public class JobTests
         Assert.Contains("sound: Movement", output);
         Assert.Contains("Block 102 (1.00, 0.00)", output);
         Assert.Contains("Turn Counter (8.46, 7.64) \"1\"", output);
+
+        new Game(Level1).Play("key");
+        Game.Hand(true, 26, 354, 334, 414);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Block"), block => block.transform.position == new Vector3(2, 0, 0));
     }
 
     [Fact]

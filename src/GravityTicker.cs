@@ -51,7 +51,7 @@ public class GravityTicker : MonoBehaviour
 			// Gravity is flipped before GravityCheck so blocks fall in the new direction.
 			checkBlocks.ReversedGravity = !checkBlocks.ReversedGravity;
 			lastChange = levelManager.TurnCount;
-			turnsRemaining = TurnsBetweenChange;
+			turnsRemaining = TurnsBetweenChange - 1;
 			checkBlocks.GravityCheck();
 		}
 		else
@@ -61,7 +61,7 @@ public class GravityTicker : MonoBehaviour
 			turnsRemaining = TurnsBetweenChange - turnDifference - 1;
 		}
 		// The sprite index is offset by one, so CounterSprites needs at least TurnsBetweenChange
-		// plus 2 entries; turnsRemaining goes down to 0 before a change, so slot 0 stays unused.
+		// plus 1 entries; turnsRemaining goes down to 0 before a change, so slot 0 stays unused.
 		counterRenderer.sprite = CounterSprites[turnsRemaining + 1];
 	}
 }

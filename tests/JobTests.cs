@@ -262,6 +262,15 @@ public class JobTests
         Assert.Contains("sound: Merging", shows[2]);
         Assert.Contains("Block 102/1 (0.00, 0.00)", shows[2]);
         Assert.DoesNotContain("Block 101", shows[2]);
+
+        // While blocks fall after a flip, the counter already shows the new cycle's first count.
+        new Game("9 9 1 1\n103 . . . . . . .\n102 . B1 . . . . .\n101/1 . 104 . D1 . 105 .\n").Play("key");
+        Game.Hand(false, 26, 754, 854);
+        for (int i = 0; i < 120; i++)
+        {
+            Engine.Frame();
+            Assert.Equal("Gravity 0", GameObject.Find("Gravity Counter").GetComponent<SpriteRenderer>().sprite.name);
+        }
     }
 
     [Fact]

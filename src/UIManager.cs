@@ -194,8 +194,12 @@ public class UIManager : MonoBehaviour {
 		{
 			PostLevelActive = true;
 			levelManager.GameFinished = true;
- 			// Stars and tries are stored at scene number minus 2, so the first level scene is 2.
- 			playerStats.LevelStars[myLevelNumber - 2] = stars;
+ 			// Stars and tries are stored at scene number minus 2, so the first level scene is 2; a
+ 			// replay keeps the best stars.
+ 			if(stars > playerStats.LevelStars[myLevelNumber - 2])
+ 			{
+ 				playerStats.LevelStars[myLevelNumber - 2] = stars;
+ 			}
  			playerStats.SaveGame();
  			GameObject postLevelCanvas =  Instantiate(PostLevelCanvas, new Vector3 (4f, 13f, 0f), Quaternion.identity) as GameObject;
  			postLevelCanvas.GetComponent<PostLevelManager>().SetResults(levelManager.TurnCount, playerStats.LevelTries[myLevelNumber - 2], stars);

@@ -150,6 +150,11 @@ public class JobTests
         Assert.Contains("Next (5.00, 3.65) sprite Next button on", output);
         Assert.Equal("scene 0,scene 2,scene 2,scene 3,scene 1", Scenes(output));
         Assert.Contains("levelStars=3,3,0,", game.Saved);
+
+        // A replay with fewer stars keeps the best result.
+        game = new Game("1 2 0 0\n101 . 101 102 . 102\n").Returning(3);
+        game.Play("key", "press Level 1", Game.Drag(2, 0, -100), Game.Drag(5, 0, -100));
+        Assert.Contains("levelStars=3,", game.Saved);
     }
 
     [Fact]

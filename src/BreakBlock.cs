@@ -6,12 +6,14 @@ public class BreakBlock : MonoBehaviour
 {
     private GameObject gameController;
     private CheckBlocks checkBlocks;
+    private LevelManager levelManager;
     private SpriteRenderer spriteRenderer;
     public LayerMask Blocks;
     public Sprite[] brokenSprites;
 
     /* The block has a set number of moves, defined by "MovesAllowed". */
     private int movesAllowed;
+    private int lastUsedTurn;
     public int TotalMovesAllowed;
     public bool MarkedForDestruction;
 
@@ -46,6 +48,7 @@ public class BreakBlock : MonoBehaviour
     {
         gameController = GameObject.FindGameObjectWithTag("GameController");
         checkBlocks = gameController.GetComponent<CheckBlocks>();
+        levelManager = gameController.GetComponent<LevelManager>();
         spriteRenderer = GetComponent<SpriteRenderer>();
 
         /* The starting sprite is the standard one. */
@@ -76,11 +79,12 @@ public class BreakBlock : MonoBehaviour
          * it don't change anything. */
         if(Physics.Raycast(checkCell, Vector3.forward, out hit, 5, Blocks))
         {
-            if(hit.collider.gameObject.tag == "Block")
+            if(hit.collider.gameObject.tag == "Block" && levelManager.TurnCount != lastUsedTurn)
             {
-                // One move is used for each weight pass that finds a block above, not for each
-                // player move.
+                // One move is used for each player move that finds a block above, however many
+                // weight passes that move runs.
                 MovesAllowed--;
+                lastUsedTurn = levelManager.TurnCount;
             }
         }
 

@@ -206,6 +206,10 @@ public class JobTests
         Assert.Contains("Break Block (0.00, 0.00) sprite Break Block Broken", output);
         Assert.Equal(2, Count(output, "Break Block (0.00, 0.00)"));
         Assert.Contains("Block 101 (0.00, 0.00)", output);
+
+        // A move that also clears a pair uses one move, however many weight checks it runs.
+        output = new Game("9 9 0 0\n101 . . . .\nX3 . 103 . 103\n").Play("key", Game.Drag(4, 0, -100), "show Break");
+        Assert.Contains("Break Block (0.00, 0.00) sprite Break Block Cracked", output);
     }
 
     [Fact]

@@ -220,6 +220,7 @@ public class BlockControl : MonoBehaviour
             if (Physics.Raycast(checkCell, Vector3.forward, out hit, 5, Blocks))
             {
                 GoPosition = new Vector3(transform.position.x, i + 1, 0);
+                break;
             }
             else if (i == 0)
             {

@@ -258,6 +258,10 @@ public class JobTests
     {
         string output = new Game("9 9 1 0\n. 103 . . .\nP 104 . . P\n").Play("key", Game.Drag(1, 1, -100), "show Block 103");
         Assert.Contains("Block 103 (4.00, 1.00)", output);
+
+        // A second portal above a stack: the block comes out on top of the portal.
+        output = new Game("9 9 1 0\n. 103 . . .\nP 104 . . P\n. 105 . . 106\n").Play("key", Game.Drag(1, 2, -100), "show Block 103");
+        Assert.Contains("Block 103 (4.00, 2.00)", output);
     }
 
     [Fact]

@@ -84,33 +84,33 @@ public class MovingBlock : MonoBehaviour
 		bool destroyed = false;
 		// Every block is scanned, not only the stack, since any neighbour may have come into line.
 		GameObject[] allBlocks = GameObject.FindGameObjectsWithTag("Block");		// thus we need to look for all GameObjects tagged "Block" and afterwards check if there are any of matching type
-		foreach (GameObject thatBlock in allBlocks){
-			int thisBlock = thatBlock.GetComponent<BlockControl>().BlockType;
+		foreach (GameObject block in allBlocks){
+			int blockType = block.GetComponent<BlockControl>().BlockType;
 			RaycastHit checkForBlock;
-			// Despite the name, this probes one unit to the right; the ray is cast from z -5 along
-			// +z through the block layer.
-			Vector3 checkSpotLeft = new Vector3 (thatBlock.transform.position.x + 1f, thatBlock.transform.position.y, -5f);
-			if (Physics.Raycast(checkSpotLeft, Vector3.forward, out checkForBlock, 10f, Blocks)){
+			// The first probe is one unit to the right; the ray is cast from z -5 along +z through
+			// the block layer.
+			Vector3 checkSpot = new Vector3 (block.transform.position.x + 1f, block.transform.position.y, -5f);
+			if (Physics.Raycast(checkSpot, Vector3.forward, out checkForBlock, 10f, Blocks)){
 				if (checkForBlock.collider.gameObject.tag == "Block"){
 					GameObject detectedBlock = checkForBlock.collider.gameObject;
-					int othersBlock = detectedBlock.GetComponent<BlockControl>().BlockType;
+					int detectedBlockType = detectedBlock.GetComponent<BlockControl>().BlockType;
 					// Only right and upper neighbours are checked; each pair is still found once
 					// from its left or lower block.
-					if (thisBlock == othersBlock){
-						thatBlock.GetComponent<BlockControl>().MarkedForDestruction = true;
+					if (blockType == detectedBlockType){
+						block.GetComponent<BlockControl>().MarkedForDestruction = true;
 						detectedBlock.GetComponent<BlockControl>().MarkedForDestruction = true;
 						destroyed = true;
 					}
 				}
 			}
 			// The second probe is one unit above the block.
-			checkSpotLeft = new Vector3 (thatBlock.transform.position.x, thatBlock.transform.position.y + 1f, -5f);
-			if (Physics.Raycast(checkSpotLeft, Vector3.forward, out checkForBlock, 10f, Blocks)){
+			checkSpot = new Vector3 (block.transform.position.x, block.transform.position.y + 1f, -5f);
+			if (Physics.Raycast(checkSpot, Vector3.forward, out checkForBlock, 10f, Blocks)){
 				if (checkForBlock.collider.gameObject.tag == "Block"){
 					GameObject detectedBlock = checkForBlock.collider.gameObject;
-					int othersBlock = detectedBlock.GetComponent<BlockControl>().BlockType;
-					if (thisBlock == othersBlock){
-						thatBlock.GetComponent<BlockControl>().MarkedForDestruction = true;
+					int detectedBlockType = detectedBlock.GetComponent<BlockControl>().BlockType;
+					if (blockType == detectedBlockType){
+						block.GetComponent<BlockControl>().MarkedForDestruction = true;
 						detectedBlock.GetComponent<BlockControl>().MarkedForDestruction = true;
 						destroyed = true;
 					}

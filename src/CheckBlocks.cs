@@ -308,7 +308,7 @@ public class CheckBlocks : MonoBehaviour
     bool CheckAlive()
     {
         /* Checks if the beaver has no way to finish or clear the level. */
-        bool levelIssues = true;
+        bool alive = true;
 
         /* This also validates some special cases of weighted blocks. */
         int weightedBlocks = 0;
@@ -356,7 +356,7 @@ public class CheckBlocks : MonoBehaviour
         /* First case, a single weighted block is left. */
         if(weightedBlocks == 1)
         {
-            levelIssues = false;
+            alive = false;
         }
         /* Second case, detects if there is a block left on a level with
          * different color weighted blocks. */
@@ -369,13 +369,13 @@ public class CheckBlocks : MonoBehaviour
                 if (weightedBlockColor[i] == 1 && !levelManager.WeightedBlocks)
                 {
                     /* But if one of this cases happen, the level is lost. */
-                    levelIssues = false;
+                    alive = false;
                     break;
                 }
             }
         }
 
-        if (!levelIssues)
+        if (!alive)
         {
             beaverControl.PlayDeadAnimation();
 

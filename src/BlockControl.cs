@@ -55,9 +55,7 @@ public class BlockControl : MonoBehaviour
 
         set
         {
-            int goX = (int)value.x;
-            int goY = (int)value.y;
-            goPosition = new Vector3(goX, goY, 0);
+            goPosition = new Vector3((int)value.x, (int)value.y, 0);
         }
     }
 

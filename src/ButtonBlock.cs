@@ -132,10 +132,9 @@ public class ButtonBlock : MonoBehaviour
         {
             buttonPressed = true;
             spriteRenderer.sprite = ButtonDown;
-            foreach (GameObject doors in ConnectedObject)
+            foreach (GameObject door in ConnectedObject)
             {
-                DoorControl doorControl = doors.GetComponent<DoorControl>();
-                doorControl.ButtonsPressed++;
+                door.GetComponent<DoorControl>().ButtonsPressed++;
             }
         }
         else if((updatedCounter > 0 && buttonPressed) || 
@@ -143,10 +142,9 @@ public class ButtonBlock : MonoBehaviour
         {
             buttonPressed = false;
             spriteRenderer.sprite = ButtonUp;
-            foreach (GameObject doors in ConnectedObject)
+            foreach (GameObject door in ConnectedObject)
             {
-                DoorControl doorControl = doors.GetComponent<DoorControl>();
-                doorControl.ButtonsPressed--;
+                door.GetComponent<DoorControl>().ButtonsPressed--;
             }
         }
     }

@@ -189,7 +189,7 @@ public class MovingBlock : MonoBehaviour
 				// Walks up the stack and moves each Block down, stopping at the first empty cell
 				// or non-Block hit.
 				for (int i=(int)(transform.position.y + 1f); i< levelManager.GridHeight; i++){
-					checkSpot = new Vector3 (transform.position.x, (float)i, -5f);
+					checkSpot = new Vector3 (transform.position.x, i, -5f);
 					RaycastHit checkForBlock;
 					if (Physics.Raycast(checkSpot, Vector3.forward, out checkForBlock, 5f, Blocks)){
 						if (checkForBlock.collider.gameObject.tag == "Block"){
@@ -221,7 +221,7 @@ public class MovingBlock : MonoBehaviour
 			// above a gap.
 			for (int i=(int)(transform.position.y + 1f); i< levelManager.GridHeight; i++){
 				RaycastHit checkForBlock;
-				Vector3 checkSpot = new Vector3 (transform.position.x, (float)i, -5f);
+				Vector3 checkSpot = new Vector3 (transform.position.x, i, -5f);
 				if (!Physics.Raycast(checkSpot, Vector3.forward, out checkForBlock, 5f, Blocks)){
 					freeSlot = true;
 				}
@@ -233,7 +233,7 @@ public class MovingBlock : MonoBehaviour
 				// Same stack walk as going down, but moving each block up one cell.
 				for (int i=(int)(transform.position.y + 1f); i< levelManager.GridHeight; i++){
 					RaycastHit checkForBlock;
-					Vector3 checkSpot = new Vector3 (transform.position.x, (float)i, -5f);
+					Vector3 checkSpot = new Vector3 (transform.position.x, i, -5f);
 					if (Physics.Raycast(checkSpot, Vector3.forward, out checkForBlock, 5f, Blocks)){
 						if (checkForBlock.collider.gameObject.tag == "Block"){
 							checkForBlock.collider.gameObject.GetComponent<BlockControl>().OnElevator = true;

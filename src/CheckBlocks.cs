@@ -362,7 +362,7 @@ public class CheckBlocks : MonoBehaviour
          * different color weighted blocks. */
         else if (weightedBlocks > 1)
         {
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < weightedBlockColor.Length; i++)
             {
                 // One block of some weighted color has no partner, unless the level has
                 // WeightedBlocks set.

@@ -11,8 +11,7 @@ public class LanguageManager : MonoBehaviour
 	{
 		// Every slot starts empty so unused indices show nothing rather than null.
 		TutorialTexts = new string [102];									// Initializes the TutorialTexts array with empty strings first
-		// The bound must match the array size of 102 given above.
-		for (int i=0; i<102; i++){
+		for (int i=0; i<TutorialTexts.Length; i++){
 			TutorialTexts[i] = string.Empty;
 		}
 		// English is loaded at startup whatever the saved language; GetTexts must be called again

@@ -37,7 +37,7 @@ public class PlayerStats : MonoBehaviour {
 		LevelStars = new int[100];
 		LevelTries = new int[100];
 
-		for(int i = 0; i < 100; ++i)
+		for(int i = 0; i < LevelStars.Length; ++i)
 		{
 			LevelStars[i] = 0;
 			LevelTries[i] = 1;

@@ -92,12 +92,12 @@ public class UIManager : MonoBehaviour {
 		star3Images = new Image[3];
 		star2Images = new Image[2];
 
-		for(int i = 0; i < 3; ++i)
+		for(int i = 0; i < star3Images.Length; ++i)
 		{
 			star3Images[i] = Star3Objects[i].GetComponent<Image>();
 		}
 
-		for(int i = 0; i < 2; ++i)
+		for(int i = 0; i < star2Images.Length; ++i)
 		{
 			star2Images[i] = Star2Objects[i].GetComponent<Image>();
 		}
@@ -165,7 +165,7 @@ public class UIManager : MonoBehaviour {
 		{
 		case 2:
 			stars = 1;
-			for(int i = 0; i < 2; ++i)
+			for(int i = 0; i < star2Images.Length; ++i)
 			{
 				Color color = star2Images[i].color;
 
@@ -175,7 +175,7 @@ public class UIManager : MonoBehaviour {
 			break;
 		case 3:
 			stars = 2;
-			for(int i = 0; i < 3; ++i)
+			for(int i = 0; i < star3Images.Length; ++i)
 			{
 				Color color = star3Images[i].color;
 

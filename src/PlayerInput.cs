@@ -34,9 +34,9 @@ public class PlayerInput : MonoBehaviour {
 		//Checking if there are 2 finger taps. Better resolution on mobile, that's why it's here.
 		if(PlayerTurn)
 		{
-				// Block picking needs more than one touch, yet dragging and release below only
-				// need one, so a single-finger press never sets ActiveBlock on its own.
-				if(Input.touchCount > 1)
+			// Block picking needs more than one touch, yet dragging and release below only
+			// need one, so a single-finger press never sets ActiveBlock on its own.
+			if(Input.touchCount > 1)
 			{
 				if(Input.GetTouch(0).phase == TouchPhase.Began)
 				{

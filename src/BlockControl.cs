@@ -226,6 +226,7 @@ public class BlockControl : MonoBehaviour
             }
         }
 
+        transform.position = GoPosition;
         checkBlocks.GravityCheck();
     }
 

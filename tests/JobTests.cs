@@ -266,7 +266,7 @@ public class JobTests
         // Free cells under a higher second portal: the block stays on top of it.
         output = new Game("9 9 1 0\n. 103 . . . .\nP D1 . . P .\n. . . . . .\n. . . . . .\n. 105 . 106 104 101\n")
             .Play("key", Game.Drag(1, 4, -100), "show Block 103", Game.Drag(3, 0, -100), "show Block 103");
-        Assert.Equal(2, output.Split("Block 103 (4.00, 4.00)").Length - 1);
+        Assert.Equal(2, Count(output, "Block 103 (4.00, 4.00)"));
     }
 
     [Fact]
